@@ -163,7 +163,7 @@ namespace UnityEngine {
     public class AudioSource : Behaviour {
         public bool isPlaying;
         public void Play() { isPlaying = true; Engine.Output($"[sound] {name}"); }
-        public void Stop() { isPlaying = false; Engine.Output($"[sound stop] {name}"); }
+        public void Stop() { if (isPlaying) Engine.Output($"[sound stop] {name}"); isPlaying = false; }
     }
 
     public class GUIStyleState { public Color textColor; }
