@@ -23,6 +23,11 @@ public static class GameManager {
     public static int AdmobCount;
 
     static GameManager() {
+        LoadAllData();
+    }
+
+    // 저장된 값 불러오기
+    internal static void LoadAllData() {
         BestLevel = PlayerPrefs.GetFloat("BestLevel", 0f);
         AdmobCount = PlayerPrefs.GetInt("AdmobCount", 6);
         UPGRADE_BarSize = PlayerPrefs.GetFloat("UPGRADE_BarSize", 0f);
