@@ -196,9 +196,12 @@ public class JobTests {
         Game("UPGRADE_PETLEVEL=1");
         Park();
         Assert.True(Sm.PetObj.gameObject.activeSelf);
-        Engine.RunSeconds(1f);
-        Assert.NotEmpty(Sm.currentSpawnedBullet);
-        Engine.RunSeconds(1f);
+        bool shot = false;
+        for (int i = 0; i < 120; i++) {
+            Engine.Frame();
+            shot |= Sm.currentSpawnedBullet.Count > 0;
+        }
+        Assert.True(shot);
         Assert.Contains(Sm.currentStageBlock.MyBlocksArray, b => !b.gameObject.activeSelf);
         Die();
         Assert.False(Sm.PetObj.gameObject.activeSelf);
