@@ -29,13 +29,13 @@ public static class Program {
         }
     }
 
-    /// <summary>A tap on a button as the engine sends it: OnMouseDown, onClick, OnMouseUp.</summary>
+    /// <summary>A tap on a button as the engine sends it: OnMouseDown, OnMouseUp, then the Button's onClick.</summary>
     public static void Click(string name) {
         var go = GameObject.Find(name);
         if (go == null) { Console.WriteLine($"no active object named {name}"); return; }
         go.SendMessage("OnMouseDown");
-        go.GetComponent<Button>()?.onClick.Invoke();
         go.SendMessage("OnMouseUp");
+        go.GetComponent<Button>()?.onClick.Invoke();
     }
 
     public static string State() {

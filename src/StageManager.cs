@@ -481,6 +481,10 @@ public class StageManager : MonoBehaviour
     //죽을때 한번만 실행한다
     void IamDead()
     {
+        if (notNow)
+        {
+            return;
+        }
 
         notNow = true;
 
@@ -993,6 +997,7 @@ public class StageManager : MonoBehaviour
         DOTween.Kill(mainCam);
 
         UIManager.Instance.Ingame_LeftTimeText.DOKill();
+        UIManager.Instance.Ingame_LeftTimeText.transform.DOKill();
 
         UIManager.Instance.Ingame_LeftTimeText.DOColor(Color.white, 0.5f);
 

@@ -16,6 +16,8 @@ public class UXUXUXUX : MonoBehaviour {
         GetComponent<RectTransform>().DOScale(new Vector3(To.x, To.y, 0), .5f).SetEase(Ease.InExpo);
     }
     public void OnMouseUp() {
+        // A quick click must not leave the press tween running past the release.
+        GetComponent<RectTransform>().DOKill();
         GetComponent<RectTransform>().DOScale(new Vector3(From.x, From.y, 0), .3f).SetEase(Ease.InExpo);
     }    
 }

@@ -24,6 +24,13 @@ public class JobTests {
         button.SendMessage("OnMouseDown");
         Engine.RunSeconds(0.6f);
         Assert.Equal(0.9f, Near(button.transform.localScale.x));
+        button.SendMessage("OnMouseUp");
+        Engine.RunSeconds(0.6f);
+        button.SendMessage("OnMouseDown");
+        Engine.RunSeconds(0.1f);
+        button.SendMessage("OnMouseUp");
+        Engine.RunSeconds(0.6f);
+        Assert.Equal(1f, Near(button.transform.localScale.x));
         Program.Click("Upgrade_PlayButton");
         Engine.RunSeconds(0.1f);
         Assert.Equal(1, Panel);
