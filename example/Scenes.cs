@@ -134,7 +134,7 @@ public static class Scenes {
         var result = Obj("ResultPanel", ui.transform, 0, 0);
         ui.Panels = new[] { title.transform, ingame.transform, result.transform };
         ui.Upgrade_PlayButton = UIButton("Upgrade_PlayButton", title.transform);
-        ui.Upgrade_PlayButton.gameObject.AddComponent<UXUXUXUX>();
+        ui.Upgrade_PlayButton.gameObject.AddComponent<ButtonPressScale>();
         ui.Upgrade_PlayButton.onClick.AddListener(() => StageManager.Instance.StartGame());
         ui.LoadingPanel = Obj("LoadingPanel", ui.transform, 0, 0).transform;
         ui.LoadingPanel.gameObject.SetActive(false);

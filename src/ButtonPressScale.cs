@@ -2,7 +2,7 @@ using UnityEngine;
 using DG;
 using DG.Tweening;
 
-public class UXUXUXUX : MonoBehaviour {
+public class ButtonPressScale : MonoBehaviour {
     private Vector3 From;
     private Vector3 To;
     void OnEnable() {
