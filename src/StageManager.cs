@@ -688,43 +688,43 @@ public class StageManager : MonoBehaviour
         //정중앙 값이 바뀌니까 0.5f가 아니라 정중앙의 퍼센테이지 값을 구한다음 해줘야함
         float currentPivotValue = mainCam.WorldToViewportPoint(new Vector3(0.5f, 0f, 0f)).x;
 
-        float XXPos = Vector2.Distance(new Vector2(currentPivotValue, 0), new Vector2(Pos, 0));
+        float localX = Vector2.Distance(new Vector2(currentPivotValue, 0), new Vector2(Pos, 0));
 
         // Distance is always positive, so the sign comes from which half of the viewport the
         // bullet is in.
-        XXPos = Pos < 0.5f ? -XXPos * 15f : XXPos * 15f;
+        localX = Pos < 0.5f ? -localX * 15f : localX * 15f;
 
         obj.DOScale(obj.localScale * multiplePercent, ScalingTime).SetEase(S);
-        obj.DOLocalMoveX(XXPos, ScalingTime).SetEase(S);
+        obj.DOLocalMoveX(localX, ScalingTime).SetEase(S);
     }
 
     void GetPaddlePos(Transform obj, float offset)
     {
         Ease S = ScalingEase;
 
-        float XXXX = obj.localScale.x;
-        float YYYY = obj.localScale.y;
+        float scaleX = obj.localScale.x;
+        float scaleY = obj.localScale.y;
 
         // The paddle shrinks by paddleDivisionOffset (12%) on every level-up, unless that would
         // drop it below paddleMinSize. Example: width 3.2 would become 2.816, which is under 3, so
         // it is only doubled. Width 5 becomes 4.4 * 2 = 8.8.
-        if (XXXX - XXXX * paddleDivisionOffset < paddleMinSize)
+        if (scaleX - scaleX * paddleDivisionOffset < paddleMinSize)
         {
-            obj.DOScaleX(XXXX * multiplePercent, ScalingTime).SetEase(S);
-            obj.DOScaleY(YYYY * multiplePercent, ScalingTime).SetEase(S);
+            obj.DOScaleX(scaleX * multiplePercent, ScalingTime).SetEase(S);
+            obj.DOScaleY(scaleY * multiplePercent, ScalingTime).SetEase(S);
         }
         else
         {
-            obj.DOScaleX((XXXX - XXXX * paddleDivisionOffset) * multiplePercent, ScalingTime).SetEase(S);
+            obj.DOScaleX((scaleX - scaleX * paddleDivisionOffset) * multiplePercent, ScalingTime).SetEase(S);
 
             //현재 스케일의 x의 값이 디폴트 초기값과 일치하면 y는 가만히
-            if ((XXXX - XXXX * paddleDivisionOffset) < GameManager.Default_BarSize)
+            if ((scaleX - scaleX * paddleDivisionOffset) < GameManager.Default_BarSize)
             {
-                obj.DOScaleY(YYYY * 0.9f * multiplePercent, ScalingTime).SetEase(S);
+                obj.DOScaleY(scaleY * 0.9f * multiplePercent, ScalingTime).SetEase(S);
             }
             else
             {
-                obj.DOScaleY(YYYY * multiplePercent, ScalingTime).SetEase(S);
+                obj.DOScaleY(scaleY * multiplePercent, ScalingTime).SetEase(S);
             }
         }
 
@@ -854,7 +854,7 @@ public class StageManager : MonoBehaviour
 
         savedBallDamage = SetBallSkillDamage(subCount, 5);
 
-        WaitForSeconds Time = new WaitForSeconds(0.1f);
+        WaitForSeconds wait = new WaitForSeconds(0.1f);
         if (GameManager.IsAlive)
         {
             for (int i = 0; i < subCount; i++)
@@ -876,7 +876,7 @@ public class StageManager : MonoBehaviour
 
                     CurrentSpawnedBall.Add(subball);
                 }
-                yield return Time;
+                yield return wait;
             }
         }
         else
@@ -895,7 +895,7 @@ public class StageManager : MonoBehaviour
         float delayTime = index * 0.15f;
         yield return new WaitForSeconds(delayTime);
 
-        WaitForSeconds Time = new WaitForSeconds(0.1f);
+        WaitForSeconds wait = new WaitForSeconds(0.1f);
 
         int Count = (int)GameManager.SkillBalls[index];
 
@@ -927,7 +927,7 @@ public class StageManager : MonoBehaviour
 
                 CurrentSpawnedBall.Add(subball);
             }
-            yield return Time;
+            yield return wait;
         }
     }
 
@@ -1326,10 +1326,10 @@ public class StageManager : MonoBehaviour
             // integerValue is 1234, giving digits 1, 2, 3 and 4. The first digit only stays below
             // 10 while the time is under 100 s, which is why values above 99 show 9999 instead.
             int integerValue = Mathf.FloorToInt(CurrentLeftTime * 100);
-            int hundredthousand = Mathf.FloorToInt(integerValue * 0.001f);
-            int tenthousand = Mathf.FloorToInt((integerValue - hundredthousand * 1000) * 0.01f);
-            int ten = Mathf.FloorToInt((integerValue - hundredthousand * 1000 - tenthousand * 100) * 0.1f);
-            int one = integerValue - hundredthousand * 1000 - tenthousand * 100 - ten * 10;
+            int tens = Mathf.FloorToInt(integerValue * 0.001f);
+            int ones = Mathf.FloorToInt((integerValue - tens * 1000) * 0.01f);
+            int tenths = Mathf.FloorToInt((integerValue - tens * 1000 - ones * 100) * 0.1f);
+            int hundredths = integerValue - tens * 1000 - ones * 100 - tenths * 10;
 
             if (!isAttachedGround)
             {
@@ -1355,10 +1355,10 @@ public class StageManager : MonoBehaviour
                         NumberSpriteRenderArrays[i].DOFade(1f / CurrentLeftTime, 0.1f);
                     }
                     JJUM.DOFade(1f / CurrentLeftTime, 0.1f);
-                    NumberSpriteRenderArrays[0].sprite = Numbers[hundredthousand];
-                    NumberSpriteRenderArrays[1].sprite = Numbers[tenthousand];
-                    NumberSpriteRenderArrays[2].sprite = Numbers[ten];
-                    NumberSpriteRenderArrays[3].sprite = Numbers[one];
+                    NumberSpriteRenderArrays[0].sprite = Numbers[tens];
+                    NumberSpriteRenderArrays[1].sprite = Numbers[ones];
+                    NumberSpriteRenderArrays[2].sprite = Numbers[tenths];
+                    NumberSpriteRenderArrays[3].sprite = Numbers[hundredths];
                 }
 
                 // Forces the RGB back to white but keeps the alpha the fades are driving, so
@@ -1375,10 +1375,10 @@ public class StageManager : MonoBehaviour
             {
                 // While isAttachedGround is set, only the digit sprites update. Alpha and colour
                 // are left as they were.
-                NumberSpriteRenderArrays[0].sprite = Numbers[hundredthousand];
-                NumberSpriteRenderArrays[1].sprite = Numbers[tenthousand];
-                NumberSpriteRenderArrays[2].sprite = Numbers[ten];
-                NumberSpriteRenderArrays[3].sprite = Numbers[one];
+                NumberSpriteRenderArrays[0].sprite = Numbers[tens];
+                NumberSpriteRenderArrays[1].sprite = Numbers[ones];
+                NumberSpriteRenderArrays[2].sprite = Numbers[tenths];
+                NumberSpriteRenderArrays[3].sprite = Numbers[hundredths];
             }
         }
         else
