@@ -418,7 +418,7 @@ public class StageManager : MonoBehaviour
 
                         // CurrentLeftTime drops with the scaled deltaTime, so the countdown
                         // freezes while IamDead holds timeScale at 0.
-                        CurrentLeftTime -= Time.deltaTime * 1f;
+                        CurrentLeftTime -= Time.deltaTime;
 
                         //5초이하가 되면 시계의 컬러를 바꿔줌
                         if (CurrentLeftTime <= 5 && CurrentLeftTime > 3)
@@ -622,7 +622,7 @@ public class StageManager : MonoBehaviour
         {
             CurrentSpawnedBall[i].CurrentlyScaling = true;
 
-            CurrentSpawnedBall[i].speed = CurrentSpawnedBall[i].savedSpeed * 2f;
+            CurrentSpawnedBall[i].speed = CurrentSpawnedBall[i].savedSpeed * multiplePercent;
 
             GetScale(CurrentSpawnedBall[i].transform, false, 0, 0f);
 
@@ -633,7 +633,7 @@ public class StageManager : MonoBehaviour
 
         float targetPlayerSpeed = 2.2f;
 
-        float targetholdpos = SetHoldPos() * 2f;
+        float targetholdpos = SetHoldPos() * multiplePercent;
 
         DOTween.To(() => playerObject.speed, x => playerObject.speed = x, targetPlayerSpeed, ScalingTime).SetEase(ScalingEase);
         DOTween.To(() => playerObject.HoldPosition, x => playerObject.HoldPosition = x, targetholdpos, ScalingTime).SetEase(ScalingEase);
@@ -1201,7 +1201,7 @@ public class StageManager : MonoBehaviour
         }
         else
         {
-            blockObj.GetComponent<Transform>().DOScale(Vector3.one * 2f, ScalingTime).SetEase(ScalingEase);
+            blockObj.GetComponent<Transform>().DOScale(Vector3.one * multiplePercent, ScalingTime).SetEase(ScalingEase);
         }
     }
     void ShootBallWhenStart()
@@ -1433,7 +1433,6 @@ public class StageManager : MonoBehaviour
             return 1;
         }
 
-        int Damage = 0;
         int integerValue = levelCount;  //10
         int resValue = 1;  //초기 아이템 갯수1; //1/5  2/5 3/5 4/5...
 
@@ -1452,9 +1451,7 @@ public class StageManager : MonoBehaviour
             }
         }
 
-        Damage = resValue;
-
-        return Damage;
+        return resValue;
     }
 
     //5에 한번씩 10%에서 시작해서 추가 5% 습득
@@ -1467,7 +1464,6 @@ public class StageManager : MonoBehaviour
             return 0.1f;
         }
 
-        float percent = 0;
         int integerValue = levelCount;  //10
         int resValue = 1;  //초기 아이템 갯수1; //1/5  2/5 3/5 4/5...
 
@@ -1486,9 +1482,7 @@ public class StageManager : MonoBehaviour
         // The percentage uses the same step count as SetBallSkillDamage. With DiviedCount 5, level
         // 4 gives 0.1 + 0.05 * 1 = 0.15 and level 10 gives 0.1 + 0.05 * 3 = 0.25. Levels below 4
         // return a flat 0.1.
-        percent = 0.1f + 0.05f * resValue;
-
-        return percent;
+        return 0.1f + 0.05f * resValue;
     }
 
     //HoldPosition : 5 라면 바 너비 10인 동안
@@ -1499,12 +1493,10 @@ public class StageManager : MonoBehaviour
         Vector2 centerVector = new Vector2(0, 0);
         Vector2 widthVector = new Vector2(1, 0);
 
-        float width = 0;
-
         centerVector = mainCam.ViewportToWorldPoint(centerVector);
         widthVector = mainCam.ViewportToWorldPoint(widthVector);
 
-        width = Vector2.Distance(centerVector, widthVector);
+        float width = Vector2.Distance(centerVector, widthVector);
 
         // Returns half the world width of the view. With ortho size 7.2 on a 9:16 screen the width
         // is 8.1, so this returns 4.05. During a level-up it is doubled for the 2x zoom.
