@@ -1,4 +1,4 @@
-// One test a job of shared/jobs.md, each through the game's own code as the example starts it.
+// One test a job the game offers, each through the game's own code as the example starts it.
 using System.IO;
 using System.Linq;
 using DG.Tweening;
@@ -11,14 +11,14 @@ public class JobTests {
     static float Near(float v) => System.MathF.Round(v, 2);
 
     [Fact]
-    public void J01_Loading_opens_the_title() {
+    public void Loading_opens_the_title() {
         Title();
         Assert.Equal(0, Panel);
         Assert.NotNull(GameObject.Find("Upgrade_PlayButton"));
     }
 
     [Fact]
-    public void J02_Play_button_runs_the_intro_into_the_game() {
+    public void Play_button_runs_the_intro_into_the_game() {
         Title("UPGRADE_BarSize=1");
         var button = GameObject.Find("Upgrade_PlayButton");
         button.SendMessage("OnMouseDown");
@@ -42,7 +42,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J03_Serve_shoots_the_upgraded_balls_and_skill_balls() {
+    public void Serve_shoots_the_upgraded_balls_and_skill_balls() {
         Game("UPGRADE_ServeBallCount=3", "SkillBalls0=2", "SkillBalls3=5");
         Engine.RunSeconds(1f);
         var balls = Sm.CurrentSpawnedBall;
@@ -52,7 +52,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J04_Dragging_moves_the_paddle_inside_its_bounds() {
+    public void Dragging_moves_the_paddle_inside_its_bounds() {
         Game();
         Engine.Mouse(new Vector3(540, 300), true);
         Engine.RunSeconds(0.1f);
@@ -69,7 +69,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J05_A_ball_breaks_a_block_and_bounces() {
+    public void A_ball_breaks_a_block_and_bounces() {
         Game();
         var ball = Park()[0];
         var block = Sm.currentStageBlock.MyBlocksArray[3];
@@ -91,7 +91,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J06_Clearing_a_stage_levels_up_and_zooms_back() {
+    public void Clearing_a_stage_levels_up_and_zooms_back() {
         Game();
         Park();
         foreach (var b in Sm.currentStageBlock.MyBlocksArray.Take(4)) b.TakeHit(1, false, false, 0f);
@@ -110,7 +110,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J07_The_time_counts_down_and_warns() {
+    public void The_time_counts_down_and_warns() {
         Game("UPGRADE_ServeMaxTime=5");
         Assert.Equal(34.3f, Sm.CurrentLeftTime, 0.1f);
         Assert.Equal("3432", Digits.Substring(0, 3) + "2");
@@ -122,7 +122,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J08_Time_over_stops_time_and_rings() {
+    public void Time_over_stops_time_and_rings() {
         Game();
         Sm.CurrentLeftTime = 0.01f;
         Engine.RunSeconds(0.1f);
@@ -137,7 +137,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J09_Losing_every_ball_ends_the_game() {
+    public void Losing_every_ball_ends_the_game() {
         Game();
         var ball = Park()[0];
         ball.transform.position = new Vector3(0, -1.8f);
@@ -149,7 +149,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J10_Death_shows_the_result_saves_and_plays_again() {
+    public void Death_shows_the_result_saves_and_plays_again() {
         Game("BestLevel=4");
         Die();
         Assert.Equal(2, Panel);
@@ -167,7 +167,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J11_A_fire_ball_splashes_its_neighbours() {
+    public void A_fire_ball_splashes_its_neighbours() {
         Game("SkillBalls0=1");
         var fire = Park().First(b => b.SkillKind == 0);
         var blocks = Sm.currentStageBlock.MyBlocksArray;
@@ -183,7 +183,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J12_A_thunder_ball_fires_a_laser() {
+    public void A_thunder_ball_fires_a_laser() {
         Game("SkillBalls3=1");
         var thunder = Park().First(b => b.SkillKind == 3);
         thunder.ThunderPercent = 1f;
@@ -199,7 +199,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J13_The_pet_shoots_blocks_until_death() {
+    public void The_pet_shoots_blocks_until_death() {
         Game("UPGRADE_PETLEVEL=1");
         Park();
         Assert.True(Sm.PetObj.gameObject.activeSelf);
@@ -215,7 +215,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J14_Progress_is_kept_between_runs() {
+    public void Progress_is_kept_between_runs() {
         Title("BestLevel=7", "UPGRADE_BarSize=2", "SkillBalls5=3");
         Assert.Equal(7f, GameManager.BestLevel);
         Assert.Equal(2f, GameManager.UPGRADE_BarSize);
@@ -232,14 +232,14 @@ public class JobTests {
     }
 
     [Fact]
-    public void J15_Frame_time_is_shown() {
+    public void Frame_time_is_shown() {
         Title();
         Engine.RunSeconds(1f);
         Assert.Equal("16.7 ms (60 fps)", Engine.Label);
     }
 
     [Fact]
-    public void J16_Text_mesh_gets_its_sorting() {
+    public void Text_mesh_gets_its_sorting() {
         Title();
         var mesh = GameObject.Find("TextMesh").GetComponent<MeshRenderer>();
         Assert.Equal("UI", mesh.sortingLayerName);
@@ -247,7 +247,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J17_Break_effects_despawn_themselves_on_each_reuse() {
+    public void Break_effects_despawn_themselves_on_each_reuse() {
         Game();
         Park();
         var blocks = Sm.currentStageBlock.MyBlocksArray;
@@ -262,7 +262,7 @@ public class JobTests {
     }
 
     [Fact]
-    public void J18_The_intro_object_shows_only_during_the_intro() {
+    public void The_intro_object_shows_only_during_the_intro() {
         Title();
         var dp = Sm.DpObject.gameObject;
         Assert.False(dp.activeSelf);
