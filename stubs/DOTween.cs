@@ -7,7 +7,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening.Core;
 
-namespace DG { }
 namespace DG.Tweening.Plugins.Options { }
 namespace DG.Tweening.Core {
     public delegate T DOGetter<out T>();
